@@ -20,7 +20,7 @@ internal partial class Module1
 	/// Blocks the calling thread for p0 milliseconds; when called on the UI thread, the form also
 	/// stops repainting for that time.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("kernel32.dll", EntryPoint = "Sleep", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void Sleep(uint p0);
@@ -29,14 +29,14 @@ internal partial class Module1
 	/// Parses a null-terminated ANSI string; text with no leading digits yields 0, so a zero result
 	/// cannot tell "0" apart from bad input.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "atoi", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern int atoi(sbyte* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "fclose", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public unsafe static extern int fclose(_iobuf* p0);
 
 	/// <summary>
@@ -44,7 +44,7 @@ internal partial class Module1
 	/// end of file or on error; the stream must come from fopen and be released with fclose.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "fgets", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern sbyte* fgets(sbyte* p0, int p1, _iobuf* p2);
 
@@ -52,7 +52,7 @@ internal partial class Module1
 	/// Returns null when the file cannot be opened, so the result must be checked before it reaches
 	/// fgets or fclose.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "fopen", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern _iobuf* fopen(sbyte* p0, sbyte* p1);
@@ -62,11 +62,11 @@ internal partial class Module1
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "exit", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public static extern void exit(int p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "strstr", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern sbyte* strstrImpl(sbyte* p0, sbyte* p1);
 
@@ -75,7 +75,7 @@ internal partial class Module1
 	/// pass null to continue. It writes zero bytes into p0, so the buffer must be writable and no
 	/// other tokenizing may interleave.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "strtok", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern sbyte* strtok(sbyte* p0, sbyte* p1);
@@ -83,12 +83,12 @@ internal partial class Module1
 	/// <summary>
 	/// Returns NaN for a negative argument rather than throwing.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "sqrt", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern double sqrt(double p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "fabs", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern double fabs(double p0);
@@ -191,7 +191,7 @@ internal partial class Module1
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "atof", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public unsafe static extern double atof(sbyte* p0);
 
 	[SuppressUnmanagedCodeSecurity]
@@ -240,7 +240,7 @@ internal partial class Module1
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "malloc", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public unsafe static extern void* @new(uint p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -249,7 +249,7 @@ internal partial class Module1
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "free", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public unsafe static extern void delete(void* p0);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -260,7 +260,7 @@ internal partial class Module1
 	/// The double-exponent form; a call with an int exponent resolves to the managed pow overload
 	/// further down instead.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+	[DllImport("msvcrt.dll", EntryPoint = "pow", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public static extern double pow(double p0, double p1);
@@ -270,7 +270,7 @@ internal partial class Module1
 	/// least lstrlenA(p1) + 1 bytes.
 	/// </summary>
 	[MethodImpl(MethodImplOptions.Unmanaged)]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("kernel32.dll", EntryPoint = "lstrcpyA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern sbyte* lstrcpyA(sbyte* p0, sbyte* p1);
 
@@ -278,7 +278,7 @@ internal partial class Module1
 	/// p5 is in/out: on entry it holds the buffer size and on return the stored byte count. A
 	/// nonzero result is a Win32 error code, and the contents of p4 should then not be used.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("advapi32.dll", EntryPoint = "RegQueryValueExA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern int RegQueryValueExA(HKEY__* p0, sbyte* p1, uint* p2, uint* p3, byte* p4, uint* p5);
@@ -287,17 +287,17 @@ internal partial class Module1
 	/// Returns zero on success and writes the opened handle through p4; each key opened or created
 	/// must be closed with RegCloseKey.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("advapi32.dll", EntryPoint = "RegOpenKeyExA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern int RegOpenKeyExA(HKEY__* p0, sbyte* p1, uint p2, uint p3, HKEY__** p4);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("advapi32.dll", EntryPoint = "RegCloseKey", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern int RegCloseKey(HKEY__* p0);
 
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("kernel32.dll", EntryPoint = "lstrlenA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern int lstrlenA(sbyte* p0);
@@ -306,7 +306,7 @@ internal partial class Module1
 	/// p5 is the byte count of p4; for string values it should include the terminating zero.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("advapi32.dll", EntryPoint = "RegSetValueExA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern int RegSetValueExA(HKEY__* p0, sbyte* p1, uint p2, uint p3, byte* p4, uint p5);
 
@@ -314,7 +314,7 @@ internal partial class Module1
 	/// Opens the key if it already exists and otherwise creates it; p8 receives which of the two
 	/// happened.
 	/// </summary>
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("advapi32.dll", EntryPoint = "RegCreateKeyExA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern int RegCreateKeyExA(HKEY__* p0, sbyte* p1, uint p2, sbyte* p3, uint p4, uint p5, _SECURITY_ATTRIBUTES* p6, HKEY__** p7, uint* p8);
@@ -344,7 +344,7 @@ internal partial class Module1
 	/// in characters, and the return value is the copied length, 0 on failure.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[DllImport("", EntryPoint = "", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
+	[DllImport("kernel32.dll", EntryPoint = "GetModuleFileNameA", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	public unsafe static extern uint GetModuleFileNameA(HINSTANCE__* p0, sbyte* p1, uint p2);
 
@@ -356,22 +356,27 @@ internal partial class Module1
 	/// Hands back a result block through the final void** parameter, the same pointer type the
 	/// Index routines read and eSellerate_DeleteResultData takes.
 	/// </summary>
+	[DllImport("esellerate")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern uint eSellerate_CheckForUpdate(sbyte* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4, sbyte* p5, ushort p6, sbyte* p7, sbyte* p8, sbyte* p9, sbyte* p10, sbyte* p11, void** p12);
 
+	[DllImport("esellerate")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void eSellerate_DeleteResultData(void* p0);
 
+	[DllImport("esellerate")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern ushort eSellerate_IndexSerialNumberData(void* p0, sbyte** p1, sbyte** p2, sbyte** p3, ushort p4);
 
+	[DllImport("esellerate")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern uint eSellerate_Purchase(sbyte* p0, sbyte* p1, sbyte* p2, sbyte* p3, sbyte* p4, sbyte* p5, ushort p6, sbyte* p7, sbyte* p8, sbyte* p9, sbyte* p10, sbyte* p11, void** p12);
 
+	[DllImport("esellerate")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public static extern uint eSellerate_InstallEngine();
@@ -671,9 +676,9 @@ internal partial class Module1
 	/// <summary>
 	/// The exit code is always 0, however the form was closed.
 	/// </summary>
+	[STAThread]
 	internal static int Main()
 	{
-		System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
 		System.Windows.Forms.Application.Run(new portfolio_sleuth.Form1());
 		return 0;
 	}
@@ -773,5 +778,65 @@ internal partial class Module1
 			result = yk();
 		}
 		return result;
+	}
+
+	/// <summary>
+	/// 0 is the trial and 1 bought; it starts as the trial, and only a serial number in the
+	/// store's answer to a purchase (yi) makes it bought.
+	/// </summary>
+	internal static int versionNumber;
+
+	internal static float riskaversionfactor;
+
+	internal static float returnbiasfactor;
+
+	// The three store routines differed only in the strings they handed the store (IDs, SKUs);
+	// those are not recreated, so each passes none.
+
+	/// <summary>
+	/// The purchase: returns the store's status, and makes the program bought when the store's
+	/// answer holds a serial number.
+	/// </summary>
+	internal unsafe static int yi()
+	{
+		void* result = null;
+		int status = (int)eSellerate_Purchase(null, null, null, null, null, null, 0, null, null, null, null, null, &result);
+		if (result != null)
+		{
+			sbyte* serialNumber = null, name = null, company = null;
+			if (eSellerate_IndexSerialNumberData(result, &serialNumber, &name, &company, 1) != 0 && serialNumber != null)
+			{
+				versionNumber = 1;
+			}
+			eSellerate_DeleteResultData(result);
+		}
+		return status;
+	}
+
+	/// <summary>
+	/// The update check of the bought program.
+	/// </summary>
+	internal static int yj()
+	{
+		return CheckForUpdate();
+	}
+
+	/// <summary>
+	/// The demo's update check.
+	/// </summary>
+	internal static int yk()
+	{
+		return CheckForUpdate();
+	}
+
+	private unsafe static int CheckForUpdate()
+	{
+		void* result = null;
+		int status = (int)eSellerate_CheckForUpdate(null, null, null, null, null, null, 0, null, null, null, null, null, &result);
+		if (result != null)
+		{
+			eSellerate_DeleteResultData(result);
+		}
+		return status;
 	}
 }
