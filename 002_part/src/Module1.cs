@@ -194,18 +194,22 @@ internal partial class Module1
 	[DllImport("msvcrt.dll", EntryPoint = "atof", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	public unsafe static extern double atof(sbyte* p0);
 
+	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern GAScalingScheme* Scaling(GADemeGA* p0, int p1, GAScalingScheme* p2);
 
+	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern int PopulationSize(GADemeGA* p0, int p1, uint p2);
 
+	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern int GeneticAlgorithmPopulationSize(GAGeneticAlgorithm* p0, uint p1);
 
+	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern GAScalingScheme* PopulationScaling(GAPopulation* p0, GAScalingScheme* p1);
@@ -222,6 +226,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	public unsafe static extern void PopulationSort(GAPopulation* p0, int p1, int p2);
 
+	[DllImport("galib")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public unsafe static extern void PopulationStatistics(GAPopulation* p0, int p1);
