@@ -404,7 +404,7 @@ internal partial class Module1
 		// Windows Forms expects its UI thread to be a single-threaded apartment for features such
 		// as the clipboard and drag-and-drop, so this is set before any form exists.
 		System.Threading.Thread.CurrentThread.ApartmentState = System.Threading.ApartmentState.STA;
-		System.Windows.Forms.Application.Run(new portfolio_sleuth.Form1());
+		Application.Run(new portfolio_sleuth.Form1());
 		return 0;
 	}
 
@@ -458,7 +458,7 @@ internal partial class Module1
 	/// </summary>
 	internal static float fabsf(float _X)
 	{
-		return (float)Math.Abs(_X);
+		return Math.Abs(_X);
 	}
 
 	/// <summary>
@@ -467,7 +467,7 @@ internal partial class Module1
 	/// </summary>
 	internal static float fabs(float _X)
 	{
-		return (float)Math.Abs(_X);
+		return Math.Abs(_X);
 	}
 
 	/// <summary>
@@ -684,7 +684,7 @@ internal partial class Module1
 	[STAThread]
 	internal static int Main()
 	{
-		System.Windows.Forms.Application.Run(new portfolio_sleuth.Form1());
+		Application.Run(new portfolio_sleuth.Form1());
 		return 0;
 	}
 
@@ -724,7 +724,7 @@ internal partial class Module1
 	/// or enables the rest; version 1 relabels the same menuItem14 for updates, hides button24 and
 	/// disables menuItem6 and menuItem16. Any other value leaves all four controls as they were.
 	/// </summary>
-	internal static void AdjustMenu(System.Windows.Forms.MenuItem menuItem14, System.Windows.Forms.MenuItem menuItem6, System.Windows.Forms.MenuItem menuItem16, System.Windows.Forms.Button button24)
+	internal static void AdjustMenu(MenuItem menuItem14, MenuItem menuItem6, MenuItem menuItem16, Button button24)
 	{
 		switch (versionNumber)
 		{
