@@ -416,18 +416,18 @@ internal partial class Module1
 	internal static double IntegerPower(double _X, int _Y)
 	{
 		// Works on the magnitude only; the sign is applied at the end by taking the reciprocal.
-		uint num = ((_Y < 0) ? ((uint)(-_Y)) : ((uint)_Y));
-		double num2 = 1.0;
+		uint bits = ((_Y < 0) ? ((uint)(-_Y)) : ((uint)_Y));
+		double result = 1.0;
 		while (true)
 		{
-			if ((num & 1) != 0)
+			if ((bits & 1) != 0)
 			{
-				num2 *= _X;
+				result *= _X;
 			}
-			num >>= 1;
+			bits >>= 1;
 			// Because the loop leaves before squaring, _X is squared only while higher bits
 			// remain; _Y = 0 exits on the first pass and returns 1.0.
-			if (num == 0)
+			if (bits == 0)
 			{
 				break;
 			}
@@ -437,9 +437,9 @@ internal partial class Module1
 		// negative _Y gives infinity from the division.
 		if (_Y < 0)
 		{
-			return 1.0 / num2;
+			return 1.0 / result;
 		}
-		return num2;
+		return result;
 	}
 
 	/// <summary>
@@ -695,15 +695,15 @@ internal partial class Module1
 	/// </summary>
 	internal static int apply_autoset_values(TextBox textBox18, TextBox textBox19, TextBox textBox1)
 	{
-		double num = Convert.ToDouble(textBox1.Text);
-		double num2 = num * 0.1;
-		textBox18.Text = Convert.ToString(num2);
+		double autosetValue = Convert.ToDouble(textBox1.Text);
+		double riskAversion = autosetValue * 0.1;
+		textBox18.Text = Convert.ToString(riskAversion);
 		// Sets both the box and the shared field, keeping the display and riskaversionfactor in
 		// step; the field holds the float cast of the shown double.
-		riskaversionfactor = (float)num2;
-		double num3 = (10.0 - num) * 0.1;
-		textBox19.Text = Convert.ToString(num3);
-		returnbiasfactor = (float)num3;
+		riskaversionfactor = (float)riskAversion;
+		double returnBias = (10.0 - autosetValue) * 0.1;
+		textBox19.Text = Convert.ToString(returnBias);
+		returnbiasfactor = (float)returnBias;
 		return 0;
 	}
 
