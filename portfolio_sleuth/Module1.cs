@@ -68,7 +68,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	[DllImport("msvcrt.dll", EntryPoint = "strstr", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern sbyte* strstrImpl(sbyte* p0, sbyte* p1);
+	public unsafe static extern sbyte* strstrImpl(sbyte* _Str, sbyte* _SubStr);
 
 	/// <summary>
 	/// Keeps its position in hidden static state: the first call passes the string and later calls
@@ -94,7 +94,7 @@ internal partial class Module1
 	public static extern double fabs(double p0);
 
 	/// <summary>
-	/// From here the GAlib routines take the object they act on as p0, so every pointer passed must
+	/// From here the GAlib routines take the object they act on first, so every pointer passed must
 	/// point at a live native object of the named type.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
@@ -197,22 +197,22 @@ internal partial class Module1
 	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern GAScalingScheme* Scaling(GADemeGA* p0, int p1, GAScalingScheme* p2);
+	public unsafe static extern GAScalingScheme* Scaling(GADemeGA* a, int which, GAScalingScheme* s);
 
 	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern int PopulationSize(GADemeGA* p0, int p1, uint p2);
+	public unsafe static extern int PopulationSize(GADemeGA* a, int which, uint n);
 
 	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern int GeneticAlgorithmPopulationSize(GAGeneticAlgorithm* p0, uint p1);
+	public unsafe static extern int GeneticAlgorithmPopulationSize(GAGeneticAlgorithm* a, uint n);
 
 	[DllImport("galib")]
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	public unsafe static extern GAScalingScheme* PopulationScaling(GAPopulation* p0, GAScalingScheme* p1);
+	public unsafe static extern GAScalingScheme* PopulationScaling(GAPopulation* a, GAScalingScheme* s);
 
 	/// <summary>
 	/// Shares its name with the void* overload below; C# picks this form for numeric values and the
@@ -229,7 +229,7 @@ internal partial class Module1
 	[DllImport("galib")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
-	public unsafe static extern void PopulationStatistics(GAPopulation* p0, int p1);
+	public unsafe static extern void PopulationStatistics(GAPopulation* a, int flag);
 
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
@@ -672,10 +672,10 @@ internal partial class Module1
 	/// Follows the same two-step pattern as PopulationSize: the scheme is set on the population at
 	/// offset 180, then passed to the native Scaling with -1, whose result is returned.
 	/// </summary>
-	internal unsafe static GAScalingScheme* Scaling(GADemeGA* p0, GAScalingScheme* p1)
+	internal unsafe static GAScalingScheme* Scaling(GADemeGA* a, GAScalingScheme* s)
 	{
-		PopulationScaling(*(GAPopulation**)((byte*)p0 + 180), p1);
-		return Scaling(p0, -1, p1);
+		PopulationScaling(*(GAPopulation**)((byte*)a + 180), s);
+		return Scaling(a, -1, s);
 	}
 
 	/// <summary>
