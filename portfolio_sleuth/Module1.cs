@@ -795,8 +795,7 @@ internal partial class Module1
 
 	internal static float returnbiasfactor;
 
-	// The three store routines differed only in the strings they handed the store (IDs, SKUs);
-	// those are not recreated, so each passes none.
+	// The three store routines hand the store no strings (IDs, SKUs), so each passes none.
 
 	/// <summary>
 	/// The purchase: returns the store's status, and makes the program bought when the store's

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using Xunit;
 
-// Jobs P7 to P9 through Module1's wrappers. Populations and GAs are given their scores and
+// Module1's GA helpers, through its wrappers. Populations and GAs are given their scores and
 // demes in the GAlib stand-in's layout (see the top of stubs/galib/galib.c).
 public unsafe class GaTests
 {

@@ -7,8 +7,8 @@ using Microsoft.Win32;
 using NorroRel.Framework.Installer;
 using Xunit;
 
-// Jobs I1 and I2 through the example host and the real CustomInstaller. The log is read back
-// through Mono's local event log, which the README's test command turns on.
+// Install and uninstall through the example host and the real CustomInstaller. The log is read
+// back through Mono's local event log, which the README's test command turns on.
 public class InstallerTests : IDisposable
 {
     const string AssemblyFoldersKey = @"Software\Microsoft\.NETFramework\AssemblyFolders\NorroRel.Framework";

@@ -8,9 +8,10 @@ using System.Windows.Forms;
 using portfolio_sleuth;
 using Xunit;
 
-// Jobs P1 to P6 and P10 through Module1 and Form1 as the program joins them; the window tests
-// need a display (the README's test command runs under Xvfb). What reaches the store stand-in is
-// read from its counters; bought is set here, by test code alone.
+// The program's window, slider, store calls and numeric helpers, through Module1 and Form1 as
+// the program joins them; the window tests need a display (the README's test command runs under
+// Xvfb). What reaches the store stand-in is read from its counters; bought is set here, by test
+// code alone.
 public class ProgramTests : IDisposable
 {
 	public void Dispose()
